@@ -22,15 +22,15 @@ namespace Slime_Rancher.Chinese
             if (AllLang.ContainsKey(path))
                 return AllLang[path] as Dictionary<string, string>;
 
-            if (!Directory.Exists(".\\SlimeRancher_Data\\Managed\\dict"))
-                Directory.CreateDirectory(".\\SlimeRancher_Data\\Managed\\dict");
-            if (!Directory.Exists(".\\dictSource"))
-                Directory.CreateDirectory(".\\dictSource");
-            File.WriteAllText(".\\dictSource\\" + path + ".txt", content);
+            if (!Directory.Exists("./SlimeRancher_Data/Managed/dict"))
+                Directory.CreateDirectory("./SlimeRancher_Data/Managed/dict");
+            if (!Directory.Exists("./dictSource"))
+                Directory.CreateDirectory("./dictSource");
+            File.WriteAllText("./dictSource/" + path + ".txt", content);
             Dictionary<string, string> dict = new Dictionary<string, string>();
             try
             {
-                string dictPath = string.Format(".\\SlimeRancher_Data\\Managed\\dict\\{0}.txt", path);
+                string dictPath = string.Format("./SlimeRancher_Data/Managed/dict/{0}.txt", path);
                 if (File.Exists(dictPath))
                 {
                     string raw = File.ReadAllText(dictPath);
