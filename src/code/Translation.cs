@@ -40,8 +40,7 @@ namespace Slime_Rancher.Chinese
 
                     for (int i = 0; i < rows.Length; i++)
                     {
-                        string text = rows[i];
-                        lines.Add(text);
+                        lines.Add(rows[i]);
                     }
                     foreach (string line in lines)
                     {
