@@ -94,7 +94,7 @@ namespace Slime_Rancher.Chinese
             }
             catch (Exception ex)
             {
-                System.IO.File.AppendAllText("err.txt", ex.Message);
+                File.AppendAllText("err.txt", ex.Message);
             }
             return result;
         }
